@@ -77,6 +77,7 @@ public class GameTipControl : MonoBehaviour
     }
 
     private void SetTipImg() {
+        HUDControl.Instance.SetTipImg(GameTipList.Count - ShowLen > 0 ? TipImage : NoTipImage);
     }
 
     public void SetTipText() {
