@@ -43,6 +43,18 @@ public abstract class Play : IDisposable
     /// <summary>Waits for the splash to reach Home through the loading screen.</summary>
     protected static void ToHome() => Loaded("Home");
 
+    /// <summary>From a fresh start with the intro seen: Home, then Enter to the level panel.</summary>
+    protected static void ToPanel(int levelReached = 1)
+    {
+        Frames(1);
+        Game.Instance.SetPlotState("L0_First", true);
+        Game.Instance.SetLevel(levelReached);
+        Game.Instance.FirstLoadGame = false;
+        ToHome();
+        Press(KeyCode.Return);
+        Loaded("LevelPanel");
+    }
+
     /// <summary>Loads a scene the way the game does and waits until it is shown and started.</summary>
     protected static void Load(string scene)
     {
