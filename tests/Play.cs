@@ -43,12 +43,20 @@ public abstract class Play : IDisposable
     /// <summary>Waits for the splash to reach Home through the loading screen.</summary>
     protected static void ToHome() => Loaded("Home");
 
-    /// <summary>From a fresh start with the intro seen: Home, then Enter to the level panel.</summary>
-    protected static void ToPanel(int levelReached = 1)
+    /// <summary>Saves a level reached (and the intro as seen) and starts the game again on that save.</summary>
+    protected void Saved(int levelReached, bool introSeen)
     {
         Frames(1);
-        Game.Instance.SetPlotState("L0_First", true);
         Game.Instance.SetLevel(levelReached);
+        Game.Instance.SetPlotState("L0_First", introSeen);
+        Restart();
+        Frames(1);
+    }
+
+    /// <summary>From a fresh start with the intro seen: Home, then Enter to the level panel.</summary>
+    protected void ToPanel(int levelReached = 1)
+    {
+        Saved(levelReached, true);
         Game.Instance.FirstLoadGame = false;
         ToHome();
         Press(KeyCode.Return);
