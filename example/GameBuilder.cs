@@ -50,8 +50,8 @@ public static class GameBuilder
         root.gameObject.AddComponent<DontDestroy>();
         Node("Game", root).AddComponent<Game>();
 
-        var hud = Add<HUDControl>("HUDControl", root);
-        var panel = Node("Panel", hud.transform);
+        var hudNode = Node("HUDControl", root);
+        var panel = Node("Panel", hudNode.transform);
         var audio = Add<AudioControl>("AudioControl", root);
         audio.Audio_Music = Add<AudioSource>("Audio_Music", audio.transform);
         audio.Audio_Sound = Add<AudioSource>("Audio_Sound", audio.transform);
@@ -60,21 +60,21 @@ public static class GameBuilder
 
         Add<LoadingUI>("LoadingUI", root);
 
+        // HUDControl is the last script of its object tree, as it hides the parts whose scripts start first.
+        var gameing = Node("Gameing", hudNode.transform);
+        var timer = Add<Text>("GameTimer", gameing.transform).gameObject.AddComponent<GameTimer>();
+        var hud = hudNode.AddComponent<HUDControl>();
         hud.Panel = panel;
-        hud.Gameing = Node("Gameing", hud.transform);
+        hud.Gameing = gameing;
         hud.MenuBtn = Button("MenuBtn", hud.Gameing.transform);
         hud.ResetBtn = Button("ResetBtn", hud.Gameing.transform);
         hud.TipBtn = Button("TipBtn", hud.Gameing.transform);
         hud.TipCountText = Add<Text>("TipCountText", hud.TipBtn.transform);
         hud.HistoryBtn = Button("HistoryBtn", hud.Gameing.transform);
         hud.HistoryCountText = Add<Text>("HistoryCountText", hud.HistoryBtn.transform);
-        hud._GameTimer = Add<Text>("GameTimer", hud.Gameing.transform).gameObject.AddComponent<GameTimer>();
+        hud._GameTimer = timer;
         hud._LevelText = Add<Text>("LevelText", hud.Gameing.transform);
         hud.Btn_CloseMenu = Button("Btn_CloseMenu", panel.transform);
-        hud.ChangeLanguageTexts = new List<LanguageText>();
-        hud.ChangeLanguageImgs = new List<LanguageImg>();
-        hud.LanguageTextContainers = new List<GameObject>();
-        hud.Btns = new List<MenuBtn>();
         foreach (var name in new[] { "Continue", "Reset", "ChooseLevel", "Music", "Sound", "Language", "Home", "Exit" })
         {
             var btn = Button("Btn_" + name, panel.transform).gameObject.AddComponent<MenuBtn>();
