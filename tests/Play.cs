@@ -63,6 +63,16 @@ public abstract class Play : IDisposable
         Loaded("LevelPanel");
     }
 
+    /// <summary>From the level panel, Enter on the chosen level; extra adds to the level's scene.</summary>
+    protected void PlayLevel(int level, int reached, Action<Scenes.LevelScene> extra = null)
+    {
+        ToPanel(reached);
+        Scenes.LevelExtra = extra;
+        Scenes.Panel.ChangeNowLevel(level);
+        Press(KeyCode.Return);
+        Loaded("Level_" + level);
+    }
+
     /// <summary>Loads a scene the way the game does and waits until it is shown and started.</summary>
     protected static void Load(string scene)
     {

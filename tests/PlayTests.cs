@@ -6,17 +6,6 @@ using Xunit;
 
 public class PlayTests : Play
 {
-    /// <summary>From the level panel, Enter on the chosen level.</summary>
-    void PlayLevel(int level, int reached, System.Action<Scenes.LevelScene> extra = null)
-    {
-        ToPanel(reached);
-        Scenes.LevelExtra = extra;
-        Game.Instance.SetNowLevel(level);
-        Scenes.Panel.ChangeNowLevel(level);
-        Press(KeyCode.Return);
-        Loaded("Level_" + level);
-    }
-
     [Fact]
     public void J8_ArrowsRollSpaceSwitchesTheTimerRunsAndRReloads()
     {
