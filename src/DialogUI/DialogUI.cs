@@ -390,12 +390,12 @@ public class DialogUI : MonoBehaviour
 
     void ConfirmSuccess()
     {
+        HideConfirm();
         if (MyConfirmFunc != null)
         {
             MyConfirmFunc();
         }
         AudioControl.Instance.PlaySound("sound_Click");
-        HideConfirm();
     }
     void ConfirmFail()
     {
