@@ -157,6 +157,21 @@ public static class Scenes
         return b;
     }
 
+    /// <summary>The touch controls of a level scene.</summary>
+    public static ControlPanel Controls()
+    {
+        var cp = Node("ControlPanel").AddComponent<ControlPanel>();
+        cp.Container = Node("Container", cp.transform);
+        cp.Container.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+        cp.MovePanel = Node("MovePanel", cp.transform);
+        cp.MovePanelChild = Node("MovePanelChild", cp.MovePanel.transform);
+        cp.MovePanelChild.AddComponent<RectTransform>();
+        cp.ClickBtn = Node("ClickBtn", cp.transform);
+        cp.SwitchPanel = Node("SwitchPanel", cp.transform);
+        cp.SwitchPanel.AddComponent<RectTransform>();
+        return cp;
+    }
+
     static void BuildHome()
     {
         var cam = MainCamera();
