@@ -348,6 +348,7 @@ public static class Scenes
         go.tag = "Brick";
         go.AddComponent<BoxCollider2D>().size = new Vector2(0.72f, 0.48f);
         var sprite = Add<SpriteRenderer>("Sprite", go.transform).gameObject;
+        go.GetComponent<BoxCollider2D>().offset = new Vector2(0.36f, 0.24f);
         var edit = go.AddComponent<EditBrick>();
         edit._img = Add<Image>("Img", go.transform);
         if (typeof(T) != typeof(EditBrick))
@@ -395,6 +396,8 @@ public static class Scenes
         var current = ed._CurrentBrick.AddComponent<CurrentBrick>();
         ed._PlayerControl = player;
         ed._slider = Add<Slider>("ZoomSlider", null);
+        ed._slider.minValue = 3;
+        ed._slider.maxValue = 8;
         var c = e.Canvas = Node("LevelEditorCanvas").AddComponent<LevelEditorCanvas>();
         c._LevelEditor = ed;
         c._CurrentBrick = current;

@@ -331,6 +331,8 @@ public class LevelEditor : MonoBehaviour
 			else
 			{
 				_PlayerControl.npcs.Add(Npc);
+				_PlayerControl.SetPlayerCount(_PlayerControl.npcs.Count);
+				_PlayerControl.SetPlayerIndex(0);
 			}
 		}
 	}
