@@ -269,6 +269,7 @@ public static class Scenes
     static LevelScene BuildLevel(params string[] npcs)
     {
         var l = new LevelScene();
+        Controls();
         var cam = MainCamera();
         l.Camera = cam.gameObject.AddComponent<CameraControl>();
         l.EndContainer = Node("EndContainer").transform;

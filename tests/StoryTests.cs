@@ -84,8 +84,8 @@ public class StoryTests : Play
         ToHome();
         EngineHost.Scenes["Level_46"] = () =>
         {
-            GameBuilder.MainCamera();
             Scenes.Controls();
+            GameBuilder.MainCamera();
             var player = GameBuilder.Node("PlayerControl").AddComponent<PlayerControl>();
             player.bgm = "bgm_banzhuo";
             GameBuilder.Node("HistoryDataManage").AddComponent<HistoryDataManage>();

@@ -105,7 +105,8 @@ namespace UnityEngine
             Frame();
         }
         public static void Hold(KeyCode key) { if (Input.held.Add(key)) Input.down.Add(key); }
-        public static void Release(KeyCode key) => Input.releaseAfterFrame.Add(key);
+        /// <summary>Releases a held key: the next frame sees it go up.</summary>
+        public static void Release(KeyCode key) { if (Input.held.Remove(key)) Input.up.Add(key); }
 
         public static void MouseMove(Vector2 screen) => Input.mousePosition = screen;
         public static void MouseDown(int button = 0) => Hold(KeyCode.Mouse0 + button);
