@@ -6,16 +6,21 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class CustomLevelTests : Play
+/// <summary>What the user picks in the save dialog: the Comdlg32 stand-in reads it from the process environment.</summary>
+public static class SaveDialog
 {
     [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
     [DllImport("libc")] static extern int unsetenv(string name);
 
-    /// <summary>What the user picks in the save dialog (the Comdlg32 stand-in reads it); null cancels.</summary>
-    static void Choose(string path)
+    /// <summary>The file chosen in the save dialog; null cancels it.</summary>
+    public static void Choose(string path)
     {
         if (path == null) unsetenv("COMDLG32_CHOSEN_FILE"); else setenv("COMDLG32_CHOSEN_FILE", path, 1);
     }
+}
+
+public class CustomLevelTests : Play
+{
 
     string LevelFile(string name) => Path.Combine(Dir, "LevelData", name + ".json");
     static MyLevelItem[] Items => Scenes.MyLevel.MyLevelContainer.GetComponentsInChildren<MyLevelItem>();
@@ -168,20 +173,20 @@ public class CustomLevelTests : Play
         Saved("two", TwoCharacters);
         ToMyLevel();
         var outside = Path.Combine(Dir, "exported");
-        Choose(null);
+        SaveDialog.Choose(null);
         Click(Items[0].ExportBtn);
         Assert.False(File.Exists(outside + ".json"));
-        Choose(outside);
+        SaveDialog.Choose(outside);
         Click(Items[0].ExportBtn);
         Assert.Equal(TwoCharacters, File.ReadAllText(outside + ".json"));
 
-        Choose(null);
+        SaveDialog.Choose(null);
         Click(Scenes.MyLevel.ImportBtn);
         Assert.Single(Items);
-        Choose(outside + ".json");
+        SaveDialog.Choose(outside + ".json");
         Click(Scenes.MyLevel.ImportBtn);
         Frames(2);
-        Choose(null);
+        SaveDialog.Choose(null);
         Assert.Equal(new[] { "two", "exported" }, Items.Select(i => i.LevelName.text));
         Assert.Equal(TwoCharacters, File.ReadAllText(LevelFile("exported")));
         Assert.Contains("exported", File.ReadAllText(Path.Combine(Dir, "GameData.json")));
