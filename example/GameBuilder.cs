@@ -1,5 +1,4 @@
 // The host's part of the first scene: the objects its scene file holds, with the inspector fields filled.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 

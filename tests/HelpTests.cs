@@ -68,11 +68,11 @@ public class HelpTests : Play
         Assert.Equal("2", HUDControl.Instance.HistoryCountText.text);
         Assert.False(HUDControl.Instance.HistoryBtn.gameObject.activeSelf);
 
-        Press(KeyCode.LeftArrow);
-        Press(KeyCode.LeftArrow);
+        for (int i = 0; i < 3; i++) Press(KeyCode.LeftArrow);
         Assert.Equal(start, rect.transform.position);
-        Press(KeyCode.RightArrow);
+        for (int i = 0; i < 3; i++) Press(KeyCode.RightArrow);
         Assert.Equal(new Vector3(1, 1, 0), rect.transform.position);
+        Assert.Empty(EngineHost.Errors);
         Click(HistoryControl.Instance.PreBtn);
         Assert.Equal(start, rect.transform.position);
 

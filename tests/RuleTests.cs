@@ -91,21 +91,6 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void RewindingStopsAtTheFirstAndLastSavedStates()
-    {
-        PlayLevel(2, 2);
-        var rect = Scenes.Level.Rect;
-        var start = rect.transform.position;
-        Put(rect, 2, 2);
-        Press(KeyCode.LeftShift);
-        for (int i = 0; i < 4; i++) Press(KeyCode.LeftArrow);
-        Assert.Equal(start, rect.transform.position);
-        for (int i = 0; i < 4; i++) Press(KeyCode.RightArrow);
-        Assert.Equal(new Vector3(2, 2, 0), rect.transform.position);
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
     public void TheSameMusicIsNotRestartedAndTheMenuSliderStopsAtItsEnds()
     {
         PlayLevel(2, 2);

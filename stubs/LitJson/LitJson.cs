@@ -86,7 +86,7 @@ namespace LitJson
             return JsonData.From(doc.RootElement);
         }
 
-        /// <summary>Writes public fields and properties of objects, dictionaries as objects and other collections as arrays.</summary>
+        /// <summary>Writes the public fields of objects, dictionaries as objects and other collections as arrays.</summary>
         public static string ToJson(object obj)
         {
             using var stream = new MemoryStream();
@@ -118,8 +118,6 @@ namespace LitJson
                 default:
                     w.WriteStartObject();
                     foreach (var f in v.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) { w.WritePropertyName(f.Name); Write(w, f.GetValue(v)); }
-                    foreach (var p in v.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanRead && p.GetIndexParameters().Length == 0))
-                    { w.WritePropertyName(p.Name); Write(w, p.GetValue(v)); }
                     w.WriteEndObject();
                     break;
             }

@@ -147,10 +147,8 @@ namespace UnityEngine
         public static void Frame(float dt)
         {
             inFrame = true;
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             WakeAll();
             foreach (var b in behaviours.ToList())
                 if (Live(b) && b.enabled && b.awoken && !b.started) { b.started = true; Call(b, "Start"); }

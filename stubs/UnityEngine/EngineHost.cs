@@ -54,7 +54,7 @@ namespace UnityEngine
             Engine.objects.Clear(); Engine.behaviours.Clear(); Engine.invokes.Clear(); Engine.coroutines.Clear();
             Engine.loads.Clear(); Engine.toDestroy.Clear(); pending.Clear();
             Engine.pendingScene = null; Engine.fixedTime = 0; Engine.inFrame = Engine.building = false;
-            Time.time = Time.deltaTime = 0; Time.frameCount = 0; Time.timeScale = 1f;
+            Time.time = Time.deltaTime = 0; Time.timeScale = 1f;
             Input.held.Clear(); Input.down.Clear(); Input.up.Clear(); Input.releaseAfterFrame.Clear(); Input.mousePosition = Vector3.zero;
             SceneManager.Clear();
             SceneManager.active = new Scene(firstScene);
@@ -115,7 +115,7 @@ namespace UnityEngine
         /// <summary>Clicks a button, as the event system does during the next frame, and runs that frame.</summary>
         public static void Click(Button button)
         {
-            pending.Add(() => { if (button.gameObject.activeInHierarchy && button.interactable) button.onClick.Invoke(); });
+            pending.Add(() => { if (button.gameObject.activeInHierarchy) button.onClick.Invoke(); });
             Frame();
         }
 

@@ -43,15 +43,11 @@ namespace UnityEngine
         public Collision2D(GameObject other) { gameObject = other; }
         public GameObject gameObject { get; }
         public Transform transform => gameObject.transform;
-        public Collider2D collider => gameObject.GetComponent<Collider2D>();
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics2D
@@ -72,7 +68,7 @@ namespace UnityEngine
                 if (box.Contains(origin)) continue;
                 float tMin = 0, tMax = distance;
                 if (!Slab(origin.x, d.x, box.Min.x, box.Max.x, ref tMin, ref tMax) || !Slab(origin.y, d.y, box.Min.y, box.Max.y, ref tMin, ref tMax)) continue;
-                if (tMin < bestT) { bestT = tMin; best = new RaycastHit2D { collider = box, distance = tMin, point = origin + d * tMin }; }
+                if (tMin < bestT) { bestT = tMin; best = new RaycastHit2D { collider = box }; }
             }
             return best;
         }

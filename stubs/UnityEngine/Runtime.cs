@@ -11,9 +11,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
     }
@@ -33,9 +31,7 @@ namespace UnityEngine
         public static Vector3 mousePosition;
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool anyKeyDown => down.Count > 0;
-        public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
 
@@ -57,7 +53,6 @@ namespace UnityEngine
             EngineHost.Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     public static class Application
@@ -91,7 +86,6 @@ namespace UnityEngine
         public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out var v) ? v.GetInt32() : def;
         public static string GetString(string key, string def = "") => Values.TryGetValue(key, out var v) ? v.GetString() : def;
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetInt(string key, int value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
     }
 

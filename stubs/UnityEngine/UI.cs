@@ -55,10 +55,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    public class Selectable : UIBehaviour
-    {
-        public bool interactable = true;
-    }
+    public class Selectable : UIBehaviour { }
 
     public class Button : Selectable
     {
@@ -90,12 +87,6 @@ namespace UnityEngine.UI
     {
         public class ScrollEvent : UnityEvent<float> { }
         public ScrollEvent onValueChanged = new ScrollEvent();
-        float current;
-        public float value
-        {
-            get => current;
-            set { var v = Math.Clamp(value, 0f, 1f); if (v == current) return; current = v; onValueChanged.Invoke(v); }
-        }
     }
 
     public class InputField : Selectable
@@ -138,7 +129,6 @@ namespace UnityEngine.EventSystems
     public class AxisEventData : BaseEventData
     {
         public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 moveVector;
     }
 
     public enum EventTriggerType
