@@ -65,7 +65,8 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform) || type == typeof(Transform)) return MakeRect();
+            if (type == typeof(Transform)) return transform;
+            if (type == typeof(RectTransform)) return MakeRect();
             if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) || type == typeof(Canvas)) MakeRect();
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
