@@ -25,7 +25,8 @@ namespace UnityEngine
         public static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         public static readonly List<Object> toDestroy = new List<Object>();
         public static bool inFrame, building;
-        public static List<Action> frameActions;
+        /// <summary>What the host's event system does during the next frame (clicks, pointer events).</summary>
+        public static readonly List<Action> frameActions = new List<Action>();
         public static string pendingScene;
         public static float fixedTime;
 
@@ -49,12 +50,15 @@ namespace UnityEngine
             for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) != null) continue;
+                    if (!IsSerialized(f) || f.GetValue(c) != null) continue;
                     if (f.FieldType == typeof(string)) f.SetValue(c, "");
                     else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                     else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
                 }
         }
+
+        static bool IsSerialized(FieldInfo f) =>
+            !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         public static bool IsPrefab(GameObject go) => go.transform.root.gameObject.prefab;
 
@@ -68,14 +72,14 @@ namespace UnityEngine
         public static void WakeAll()
         {
             foreach (var b in behaviours.ToList())
-                if (!b.destroyed && !b.awoken && !IsPrefab(b.gameObject) && b.gameObject.activeInHierarchy) Wake(b);
+                if (!b.awoken && Live(b)) Wake(b);
         }
 
         public static void ActiveChanged(GameObject go, bool active)
         {
             if (active)
             {
-                if (!DeferAwake) foreach (var b in go.GetComponentsInChildren<MonoBehaviour>()) if (!IsPrefab(go)) Wake(b);
+                if (!DeferAwake && !IsPrefab(go)) foreach (var b in go.GetComponentsInChildren<MonoBehaviour>()) Wake(b);
             }
             else
             {
@@ -158,13 +162,10 @@ namespace UnityEngine
                 fixedTime -= Time.fixedDeltaTime;
                 foreach (var b in behaviours.ToList()) if (Live(b) && b.enabled && b.started) Call(b, "FixedUpdate");
             }
-            if (frameActions != null)
-            {
-                var actions = frameActions;
-                frameActions = null;
-                foreach (var a in actions)
-                    try { a(); } catch (Exception e) { Debug.LogException(e); }
-            }
+            var actions = frameActions.ToList();
+            frameActions.Clear();
+            foreach (var a in actions)
+                try { a(); } catch (Exception e) { Debug.LogException(e); }
             foreach (var b in behaviours.ToList()) if (Live(b) && b.enabled && b.started) Call(b, "Update");
             foreach (var i in invokes.OrderBy(i => i.due).ToList())
             {
@@ -299,7 +300,7 @@ namespace UnityEngine
             for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || (!engine && !IsSerialized(f))) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
         }

@@ -20,7 +20,6 @@ namespace UnityEngine
         public static readonly List<Exception> Errors = new List<Exception>();
         public static readonly List<string> Logs = new List<string>();
         public static bool Echo, QuitRequested;
-        static readonly List<Action> pending = new List<Action>();
         static readonly Dictionary<FieldInfo, object> statics = new Dictionary<FieldInfo, object>();
 
         static EngineHost()
@@ -52,7 +51,7 @@ namespace UnityEngine
         {
             foreach (var go in Engine.objects.ToList()) Engine.Destroy(go);
             Engine.objects.Clear(); Engine.behaviours.Clear(); Engine.invokes.Clear(); Engine.coroutines.Clear();
-            Engine.loads.Clear(); Engine.toDestroy.Clear(); pending.Clear();
+            Engine.loads.Clear(); Engine.toDestroy.Clear(); Engine.frameActions.Clear();
             Engine.pendingScene = null; Engine.fixedTime = 0; Engine.inFrame = Engine.building = false;
             Time.time = Time.deltaTime = 0; Time.timeScale = 1f;
             Input.held.Clear(); Input.down.Clear(); Input.up.Clear(); Input.releaseAfterFrame.Clear(); Input.mousePosition = Vector3.zero;
@@ -76,13 +75,7 @@ namespace UnityEngine
             return go;
         }
 
-        public static void Frame()
-        {
-            var actions = pending.ToList();
-            pending.Clear();
-            if (actions.Count > 0) Engine.frameActions = actions;
-            Engine.Frame(FrameTime);
-        }
+        public static void Frame() => Engine.Frame(FrameTime);
 
         /// <summary>Runs frames for the given seconds of real time.</summary>
         public static void Run(float seconds)
@@ -115,14 +108,14 @@ namespace UnityEngine
         /// <summary>Clicks a button, as the event system does during the next frame, and runs that frame.</summary>
         public static void Click(Button button)
         {
-            pending.Add(() => { if (button.gameObject.activeInHierarchy) button.onClick.Invoke(); });
+            Engine.frameActions.Add(() => { if (button.gameObject.activeInHierarchy) button.onClick.Invoke(); });
             Frame();
         }
 
         /// <summary>Delivers a pointer event to the triggers of an object during the next frame, and runs that frame.</summary>
         public static void Pointer(GameObject target, EventTriggerType type, Vector2 position)
         {
-            pending.Add(() =>
+            Engine.frameActions.Add(() =>
             {
                 var data = new PointerEventData(null) { position = position };
                 foreach (var t in target.GetComponents<EventTrigger>())
