@@ -73,14 +73,6 @@ public abstract class Play : IDisposable
         Loaded("Level_" + level);
     }
 
-    /// <summary>Loads a scene the way the game does and waits until it is shown and started.</summary>
-    protected static void Load(string scene)
-    {
-        Until(() => Scene == "Home" || Scene == scene);
-        Game.Instance.LoadScene(scene);
-        Loaded(scene);
-    }
-
     protected static void Loaded(string scene)
     {
         if (!Until(() => Scene == scene && !LoadingUI.Instance.gameObject.activeSelf)) throw new Exception("scene not loaded: " + scene + ", at " + Scene);
