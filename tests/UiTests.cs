@@ -27,6 +27,10 @@ public class UiTests : Play
         Assert.Equal(0.8f, AudioControl.Instance.BgmVolume, 3);
         Press(KeyCode.RightArrow);
         Assert.Equal(0.9f, AudioControl.Instance.BgmVolume, 3);
+        EngineHost.Hold(KeyCode.LeftArrow);
+        Run(1.1f);
+        EngineHost.Release(KeyCode.LeftArrow);
+        Assert.Equal(0.6f, AudioControl.Instance.BgmVolume, 3);
         Press(KeyCode.DownArrow);
         Press(KeyCode.DownArrow);
         Press(KeyCode.Return);

@@ -151,6 +151,7 @@ namespace UnityEngine
         public static void Frame(float dt)
         {
             inFrame = true;
+            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             WakeAll();

@@ -546,7 +546,7 @@ public class HUDControl : MonoBehaviour
 
                 if (Input.GetKey(KeyCode.LeftArrow))
                 {
-                    PressCount += Time.deltaTime;
+                    PressCount += Time.unscaledDeltaTime;
                     if (PressCount >= 0.8f)
                     {
                         Btns[CurrentBtnIndex].ReduceSilder();
@@ -556,7 +556,7 @@ public class HUDControl : MonoBehaviour
 
                 if (Input.GetKey(KeyCode.RightArrow))
                 {
-                    PressCount += Time.deltaTime;
+                    PressCount += Time.unscaledDeltaTime;
                     if (PressCount >= 0.8f)
                     {
                         Btns[CurrentBtnIndex].AddSilder();
