@@ -36,11 +36,13 @@ public static class GameBuilder
         return cam;
     }
 
-    /// <summary>Starts the game as a fresh process: the data paths point at a folder and the first scene is built.</summary>
+    /// <summary>Starts the game as a fresh process: the data paths point at a folder, the first scene is built
+    /// and the others are registered.</summary>
     public static void Start(string dataFolder)
     {
         EngineHost.Reset(dataFolder);
         BuildFirstScene();
+        Scenes.Register();
     }
 
     public static void BuildFirstScene()
@@ -77,8 +79,7 @@ public static class GameBuilder
         foreach (var name in new[] { "Continue", "Reset", "ChooseLevel", "Music", "Sound", "Language", "Home", "Exit" })
         {
             var btn = Button("Btn_" + name, panel.transform).gameObject.AddComponent<MenuBtn>();
-            btn._text = LanguageText("Text", btn.transform);
-            btn._text.text = name;
+            btn._text = LanguageText("Text", btn.transform, name);
             btn.EventName = name;
             btn._slider = name == "Music" ? audio.Slider_Music : name == "Sound" ? audio.Slider_Sound : null;
             hud.Btns.Add(btn);
@@ -92,7 +93,7 @@ public static class GameBuilder
 
         var dialog = Add<DialogUI>("DialogUI", root);
         var d = dialog.transform;
-        dialog._Alert = Add<Image>("Alert", d).gameObject;
+        dialog._Alert = Add<Image>("Alert", d, false).gameObject;
         dialog._AlertText = LanguageText("AlertText", dialog._Alert.transform);
         dialog._Confirm = Node("Confirm", d);
         dialog._ConfirmText = LanguageText("ConfirmText", dialog._Confirm.transform);
@@ -100,8 +101,8 @@ public static class GameBuilder
         dialog.BtnContainer.AddComponent<RectTransform>();
         dialog.ConfirmSuccessBtn = Button("ConfirmSuccessBtn", dialog.BtnContainer.transform);
         dialog.ConfirmFailBtn = Button("ConfirmFailBtn", dialog.BtnContainer.transform);
-        dialog._ConfirmBtnText = LanguageText("ConfirmBtnText", dialog.ConfirmSuccessBtn.transform);
-        dialog._CancelBtnText = LanguageText("CancelBtnText", dialog.ConfirmFailBtn.transform);
+        dialog._ConfirmBtnText = LanguageText("ConfirmBtnText", dialog.ConfirmSuccessBtn.transform, "Confirm");
+        dialog._CancelBtnText = LanguageText("CancelBtnText", dialog.ConfirmFailBtn.transform, "Cancel");
         dialog.VideoImg = Node("VideoImg", dialog._Confirm.transform);
         dialog._DialogContainer = Node("DialogContainer", d);
         dialog._DialogContainer.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);

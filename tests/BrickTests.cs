@@ -13,10 +13,10 @@ public class BrickTests : Play
         MoveBrick move = null;
         PlayLevel(2, 2, l =>
         {
-            up = Scenes.Brick<UpBrick>(-3, -2);
+            up = Brick<UpBrick>(-3, -2);
             up.EndPosi = -1.7f;
             Stand(l.Rect, up);
-            move = Scenes.Brick<MoveBrick>(1, -2);
+            move = Brick<MoveBrick>(1, -2);
             move.Dir = 1;
             move.RightStopPosi = GameBuilder.Node("RightStop").transform;
             move.RightStopPosi.position = new Vector3(1.3f, -2, 0);
@@ -40,13 +40,13 @@ public class BrickTests : Play
         HideBrick hide = null;
         PlayLevel(2, 2, l =>
         {
-            down = Scenes.Brick<DownBrick>(-3, 0);
+            down = Brick<DownBrick>(-3, 0);
             Stand(l.Rect, down);
             var below = GameBuilder.Node("Floor");
             below.tag = "Brick";
             below.transform.position = new Vector3(-2.64f, -0.6f, 0);
             below.AddComponent<BoxCollider2D>().size = new Vector2(0.72f, 0.48f);
-            hide = Scenes.Brick<HideBrick>(1, 0);
+            hide = Brick<HideBrick>(1, 0);
             hide.obj = hide._Sprite;
             Stand(l.Circle, hide);
         });
@@ -66,8 +66,8 @@ public class BrickTests : Play
         UpItem item = null;
         PlayLevel(2, 2, l =>
         {
-            a = Scenes.Brick<ExChangeBrick>(-3, -2);
-            b = Scenes.Brick<ExChangeBrick>(2, 1);
+            a = Brick<ExChangeBrick>(-3, -2);
+            b = Brick<ExChangeBrick>(2, 1);
             a.OtherBrick = b.gameObject;
             b.OtherBrick = a.gameObject;
             Stand(l.Rect, a);
@@ -95,7 +95,7 @@ public class BrickTests : Play
         MoveBrick auto = null;
         PlayLevel(2, 2, l =>
         {
-            auto = Scenes.Brick<MoveBrick>(0, -2);
+            auto = Brick<MoveBrick>(0, -2);
             auto.IsAuto = true;
             auto.Dir = 1;
             auto.RightStopPosi = GameBuilder.Node("RightStop").transform;

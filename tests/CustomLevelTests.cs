@@ -44,7 +44,7 @@ public class CustomLevelTests : Play
     }
 
     const string TwoCharacters = "{\"Npcs\":[{\"type\":0,\"x\":-2,\"y\":1},{\"type\":1,\"x\":-3,\"y\":1}],\"Ends\":[{\"type\":0,\"x\":2,\"y\":1},{\"type\":1,\"x\":3,\"y\":1}]," +
-        "\"Bricks\":[{\"type\":0,\"npcID\":0,\"x\":0,\"y\":0,\"endY\":2.4},{\"type\":1,\"npcID\":0,\"x\":1,\"y\":0,\"endY\":2.4}],\"SceneSize\":5}";
+        "\"Bricks\":[{\"type\":0,\"npcID\":0,\"x\":0,\"y\":0,\"endY\":2.4},{\"type\":1,\"npcID\":0,\"x\":1,\"y\":0,\"endY\":2.4},{\"type\":5,\"npcID\":0,\"x\":-1,\"y\":0,\"endY\":2.4}],\"SceneSize\":5}";
 
     void Saved(string name, string json)
     {
@@ -107,6 +107,8 @@ public class CustomLevelTests : Play
         Click(Btn("Eraser"));
         ClickAt(1.2f, 0.3f);
         Assert.Equal(1, Bricks());
+        ClickAt(3, 1);
+        Assert.Equal(0, ed.EndContainer.transform.childCount);
 
         float top = ed.RangeLeftTop.position.y;
         EngineHost.MouseDown(0);
@@ -165,6 +167,7 @@ public class CustomLevelTests : Play
         Assert.True(OverPage.Instance.PassPage.activeSelf);
         Press(KeyCode.Return);
         Loaded("LevelEditor");
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]

@@ -12,7 +12,7 @@ public class HelpTests : Play
     public void J12_HSpendsATipAndNumbersUpToFiveMoreMarks()
     {
         GameTip[] tips = null;
-        PlayLevel(2, 2, l => tips = Enumerable.Range(0, 7).Select(i => Scenes.Tip(l, "Rect", -3 + i * 0.8f, 2)).ToArray());
+        PlayLevel(2, 2, l => tips = Enumerable.Range(0, 7).Select(i => Tip(l, "Rect", -3 + i * 0.8f, 2)).ToArray());
         Assert.Equal("L0Sprite_2", TipButton.sprite.name);
         Assert.False(tips[0].TipImg.activeSelf);
 
@@ -39,7 +39,7 @@ public class HelpTests : Play
     [Fact]
     public void J24_AtNoTipsTheAdIsOfferedThereIsNoAdServiceAndOnlyAnAwardGivesTips()
     {
-        PlayLevel(2, 2, l => Scenes.Tip(l, "Rect", 2, 2));
+        PlayLevel(2, 2, l => Tip(l, "Rect", 2, 2));
         Game.Instance.SetGameTipCount(0);
         Press(KeyCode.H);
         Assert.True(DialogUI.Instance._ConfirmState);

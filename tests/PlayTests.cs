@@ -121,7 +121,7 @@ public class PlayTests : Play
     {
         PlayLevel(2, 2);
         var l = Scenes.Level;
-        var brick = Scenes.Brick<Brick>(l.Circle.transform.position.x - 0.3f, l.Circle.transform.position.y - 0.2f);
+        var brick = Brick<Brick>(l.Circle.transform.position.x - 0.3f, l.Circle.transform.position.y - 0.2f);
         l.Circle.SendMessage("OnCollisionStay2D", new Collision2D(brick.gameObject));
         Run(1.2f);
         Assert.False(l.Circle.activeSelf);

@@ -42,7 +42,9 @@ public class ProgressTests : Play
         ToPanel(4);
 
         Press(KeyCode.D);
+        Frames(1);
         Assert.Equal("确定要删除所有存档吗？", DialogUI.Instance._ConfirmText.text);
+        Assert.Equal("确定", DialogUI.Instance._ConfirmBtnText.text);
         Assert.Equal(0f, Time.timeScale);
         Press(KeyCode.Escape);
         Assert.True(File.Exists(SaveFile));

@@ -65,7 +65,7 @@ public class RuleTests : Play
         UpBrick up = null;
         PlayLevel(2, 2, l =>
         {
-            up = Scenes.Brick<UpBrick>(-3, -2);
+            up = Brick<UpBrick>(-3, -2);
             up.PlayerName = "Circle";
             Put(l.Rect, -2.64f, -1.36f);
         });
@@ -81,7 +81,7 @@ public class RuleTests : Play
     public void TheTenthTipMarkIsNumberedWithTwoDigits()
     {
         GameTip[] tips = null;
-        PlayLevel(2, 2, l => tips = Enumerable.Range(0, 11).Select(i => Scenes.Tip(l, "Circle", -4 + i * 0.7f, 3)).ToArray());
+        PlayLevel(2, 2, l => tips = Enumerable.Range(0, 11).Select(i => Tip(l, "Circle", -4 + i * 0.7f, 3)).ToArray());
         Press(KeyCode.H);
         Press(KeyCode.H);
         Assert.Equal(10, tips.Count(t => t.TipImg.activeSelf));

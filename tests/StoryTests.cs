@@ -61,13 +61,12 @@ public class StoryTests : Play
         Assert.True(Game.LoadState);
         Assert.False(plot.StartTip.activeSelf);
         Assert.False(plot.Circle.activeSelf);
-        Assert.Equal(3f, plot.Rect.transform.position.x);
-        Run(1f);
-        Assert.True(plot.Rect.GetComponent<Rigidbody2D>().rotation > 10f);
-        Put(plot.Rect, -0.1f, 0);
-        Run(3f);
+        Assert.Equal(plot.RectPosi.position, plot.Rect.transform.position);
+        Run(1.7f);
         Assert.True(plot.Circle.activeSelf);
-        Assert.Equal(-0.1f, plot.Circle.transform.position.x);
+        Assert.Equal(plot.Rect.transform.position.x, plot.Circle.transform.position.x);
+        Assert.False(plot.StartTip.activeSelf);
+        Run(1.6f);
         Assert.True(plot.StartTip.activeSelf);
         Assert.False(Game.LoadState);
         Assert.False(Game.Instance.FirstLoadGame);

@@ -15,6 +15,7 @@ public class UiTests : Play
         Assert.True(HUDControl.Instance.Panel.activeSelf);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0, Chosen());
+        Assert.Equal("Continue", HUDControl.Instance.Btns[0]._text.text);
         Press(KeyCode.UpArrow);
         Assert.Equal(7, Chosen());
         Press(KeyCode.DownArrow);
