@@ -26,10 +26,11 @@ while (!EngineHost.QuitRequested && (line = Console.In.ReadLine()) != null)
 if (!EngineHost.QuitRequested) Settle(null);
 Console.WriteLine(EngineHost.QuitRequested ? "[quit]" : "[end of input]");
 
-// Runs frames, at least 0.6 s and at most 15 s, until what loaded or showed last has stood 0.6 s and the game
-// waits for the player.
+// Runs frames, at most 15 s, until the key, or what loaded or showed last, has stood 0.6 s and the game waits for
+// the player.
 void Settle(string scene)
 {
+    since = 0;
     for (float t = 0; t < 15f && !EngineHost.QuitRequested; t += EngineHost.FrameTime, since += EngineHost.FrameTime)
     {
         EngineHost.Frame();
@@ -37,7 +38,7 @@ void Settle(string scene)
         var d = DialogUI.Instance;
         bool waiting = !LoadingUI.Instance.gameObject.activeSelf
             && (!Game.LoadState || d._DialogContainer.activeInHierarchy || d._Confirm.activeInHierarchy);
-        if (t >= 0.6f && since >= 0.6f && waiting && (scene == null || SceneManager.GetActiveScene().name == scene)) return;
+        if (since >= 0.6f && waiting && (scene == null || SceneManager.GetActiveScene().name == scene)) return;
     }
 }
 
