@@ -37,6 +37,9 @@ public class HomeTests : Play
         float before = rect.rotation;
         Press(KeyCode.RightArrow);
         Assert.True(rect.rotation < before);
+        // no character can take over: Space keeps the current one
+        foreach (var npc in Scenes.Home.npcs) npc.GetComponent<NPC>().Runing = false;
+        Press(KeyCode.Space);
 
         Press(KeyCode.Return);
         Loaded("Level_0");

@@ -40,6 +40,11 @@ public class PlayTests : Play
         Assert.NotSame(l, Scenes.Level);
         Assert.Equal("Level_2", Scene);
         Assert.True(HUDControl.Instance.GetTimerValue() < 0.1f);
+
+        // no character can take over: Space keeps the current one
+        foreach (var npc in Scenes.Level.Player.npcs) npc.GetComponent<NPC>().Runing = false;
+        Press(KeyCode.Space);
+        Assert.Equal(Scenes.Level.Rect.transform.position.x, FollowBrick.Instance.transform.position.x);
     }
 
     [Fact]

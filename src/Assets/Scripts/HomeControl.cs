@@ -242,7 +242,7 @@ public class HomeControl : MonoBehaviour
         if (!npcs[playerIndex].activeSelf || !npcs[playerIndex].GetComponent<NPC>().Runing)
         {
             //当前角色不能再继续，那么要么切到下一个角色，要么什么也不做
-            if (!npcs[playerIndex].GetComponent<NPC>().Runing && npcs.Count == 1)
+            if (!npcs.Exists(n => n.activeSelf && n.GetComponent<NPC>().Runing))
             {
                 return;
             }

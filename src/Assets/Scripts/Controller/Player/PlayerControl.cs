@@ -161,7 +161,7 @@ public class PlayerControl : MonoBehaviour
 
         if (npcs[playerIndex].activeSelf== false || npcs[playerIndex].GetComponent<NPC>().Runing == false)
         {
-            if (npcs[playerIndex].GetComponent<NPC>().Runing == false && npcs.Count==1)
+            if (!npcs.Exists(n => n.activeSelf && n.GetComponent<NPC>().Runing))
             {
                 return;
             }
