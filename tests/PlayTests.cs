@@ -108,6 +108,13 @@ public class PlayTests : Play
     {
         PlayLevel(2, 2);
         var l = Scenes.Level;
+        GameObject Piece() { var p = GameBuilder.Node("Piece"); p.layer = 10; p.AddComponent<BoxCollider2D>(); return p; }
+        GameObject first = Piece(), second = Piece();
+        Touch(l.Camera, first);
+        Run(2.5f);
+        Touch(l.Camera, second);
+        Frames(1);
+        Assert.True(first == null && second == null);
         Touch(l.Camera, l.Rect);
         Frames(2);
         Assert.False(l.Rect.activeSelf);

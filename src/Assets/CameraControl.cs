@@ -55,6 +55,7 @@ public class CameraControl : MonoBehaviour
         {
             DelPlayerName = collision.name;
             Destroy(collision.gameObject);
+            Invoke("Clear", 2);
         }
     }
     private void Clear()
