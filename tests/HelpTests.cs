@@ -57,9 +57,17 @@ public class HelpTests : Play
     [Fact]
     public void J13_LeftShiftRewindsTheSavedStatesAndRightShiftResumes()
     {
-        PlayLevel(2, 2);
+        HideBrick hide = null;
+        PlayLevel(2, 2, l =>
+        {
+            hide = Brick<HideBrick>(-4, -2);
+            hide.obj = GameBuilder.Add<MeshRenderer>("Tile", hide.transform).gameObject;
+            Put(l.Circle, -3.64f, -1.36f);
+        });
         var rect = Scenes.Level.Rect;
         var start = rect.transform.position;
+        Run(0.5f);
+        Assert.True(hide.Opacity < 1f);
         Put(rect, 1, 1);
         Press(KeyCode.LeftShift);
         Assert.True(Game.HistoryState);

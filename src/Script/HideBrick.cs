@@ -50,7 +50,17 @@ public class HideBrick : Brick
     }
     public void SetOpacity(float opacity)
     {
-        obj.gameObject.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, opacity);
+        MeshRenderer kMR = obj.gameObject.GetComponent<MeshRenderer>();
+        if (kMR != null)
+        {
+            MaterialPropertyBlock k = new MaterialPropertyBlock();
+            k.SetColor("_Color", new Color(1, 1, 1, opacity));
+            kMR.SetPropertyBlock(k);
+        }
+        else if (obj.gameObject.GetComponent<SpriteRenderer>() != null)
+        {
+            obj.gameObject.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, opacity);
+        }
     }
 
     public override void RollbackStartState()
