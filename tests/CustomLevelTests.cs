@@ -118,6 +118,18 @@ public class CustomLevelTests : Play
         Assert.Equal(4f, ed.mainCamera.orthographicSize);
         Assert.True(ed.RangeLeftTop.position.y < top);
 
+        // the mouse released while the save page is open is up when the page closes
+        EngineHost.MouseDown(0);
+        Frames(1);
+        Click(Scenes.Editor.Canvas.SaveBtn);
+        EngineHost.MouseUp(0);
+        Frames(1);
+        Click(Scenes.Editor.Canvas.CancelBtn);
+        Click(Btn("Default"));
+        EngineHost.MouseMove(Camera.main.WorldToScreenPoint(new Vector3(-0.5f, -0.3f, 0)));
+        Frames(1);
+        Assert.Equal(1, Bricks());
+
         Click(Scenes.Editor.Canvas.SaveBtn);
         Assert.True(Scenes.Editor.Canvas.SavePanel.activeSelf);
         Scenes.Editor.Canvas.FileNameInput.text = "mine";

@@ -553,6 +553,12 @@ public class LevelEditor : MonoBehaviour
 		//不是编辑模式 或者菜单开启或者保存界面开启
 		if (!Game.IsEdit || Game.MenuState || Game.LevelEditSavePage || Game.DialogState)
 		{
+			//界面开启时松开鼠标
+			if (Input.GetMouseButtonUp(0))
+			{
+				IsMouseDown = false;
+				IsMoveSlide = false;
+			}
 			return;
 		}
 
