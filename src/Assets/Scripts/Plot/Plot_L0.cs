@@ -471,7 +471,7 @@ public class Plot_L0 : PlotScript {
         {
             if (Game.Instance.GetDebrisAll())
             {
-                Game.Instance.GetPlotState("L0_End");
+                Game.Instance.SetPlotState("L0_End", true);
             }
         }
     }
