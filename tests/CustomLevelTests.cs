@@ -94,6 +94,8 @@ public class CustomLevelTests : Play
         ClickAt(1.2f, 0.3f);
         Assert.Equal(2, Bricks());
         Assert.Null(ed.LevelContainer.transform.GetChild(1).GetComponent<UpBrick>());
+        Click(Btn("Hide"));
+        ClickAt(-3.2f, 0.3f);
 
         Click(Btn("Npc"));
         Assert.True(Btn("Npc").GetComponent<DropList>().BricksGroup.activeSelf);
@@ -103,8 +105,11 @@ public class CustomLevelTests : Play
         ClickAt(3, 1);
         Assert.Equal("Circle", ed.NpcContainer.transform.GetChild(0).tag);
         Assert.Equal("Rect", ed.EndContainer.transform.GetChild(0).GetComponent<End>().TargetName);
+        Run(2f);
+        Assert.True(ed.LevelContainer.transform.GetChild(2).gameObject.activeSelf); // the circle on it does not hide a hide brick here
 
         Click(Btn("Eraser"));
+        ClickAt(-3.2f, 0.3f);
         ClickAt(1.2f, 0.3f);
         Assert.Equal(1, Bricks());
         ClickAt(3, 1);

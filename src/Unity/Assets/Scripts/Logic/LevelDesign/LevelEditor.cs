@@ -213,7 +213,7 @@ public class LevelEditor : MonoBehaviour
 			//渲染隐藏砖块
 			case 5:
 				NBrick = GameObject.Instantiate(BricksHide[NpcID]);
-				_MoveBrick = NBrick.GetComponent<MoveBrick>();
+				_MoveBrick = NBrick.GetComponent<HideBrick>();
 				NBrick.GetComponent<EditBrick>().SetType(5);
 				NBrick.GetComponent<EditBrick>().SetNpcID(NpcID);
 				break;
