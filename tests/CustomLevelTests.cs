@@ -106,7 +106,7 @@ public class CustomLevelTests : Play
         Assert.Equal("Circle", ed.NpcContainer.transform.GetChild(0).tag);
         Assert.Equal("Rect", ed.EndContainer.transform.GetChild(0).GetComponent<End>().TargetName);
         Run(2f);
-        Assert.True(ed.LevelContainer.transform.GetChild(2).gameObject.activeSelf); // the circle on it does not hide a hide brick here
+        Assert.True(ed.LevelContainer.transform.GetChild(2).gameObject.activeSelf); // a character on a hide brick does not hide it in the editor
 
         Click(Btn("Eraser"));
         ClickAt(-3.2f, 0.3f);
