@@ -429,7 +429,7 @@ public class LevelEditor : MonoBehaviour
 		//存储场景容量
 		alldata.SceneSize = mainCamera.orthographicSize;
 
-		List<NpcsData> ab = new List<NpcsData>();
+		List<NpcsData> npcsData = new List<NpcsData>();
 		for (int i = 0; i < NpcContainer.GetComponentInChildren<Transform>().childCount; i++)
 		{
 			Vector2 pos = NpcContainer.GetComponentInChildren<Transform>().GetChild(i).position;
@@ -447,17 +447,17 @@ public class LevelEditor : MonoBehaviour
 				type = (int)NpcType.MCIRCLE;
 			}
 
-			var at = new NpcsData();
-			at.Init(type, x, y);
+			var npcData = new NpcsData();
+			npcData.Init(type, x, y);
 
-			ab.Add(at);
+			npcsData.Add(npcData);
 
 		}
 
-		alldata.Npcs = ab;
+		alldata.Npcs = npcsData;
 
 		//获取终点数据
-		List<EndsData> ac = new List<EndsData>();
+		List<EndsData> endsData = new List<EndsData>();
 
 		for (int i = 0; i < EndContainer.GetComponentInChildren<Transform>().childCount; i++)
 		{
@@ -476,16 +476,16 @@ public class LevelEditor : MonoBehaviour
 			{
 				type = (int)NpcType.MCIRCLE;
 			}
-			EndsData ad = new EndsData();
-			ad.Init(type, x, y);
+			EndsData endData = new EndsData();
+			endData.Init(type, x, y);
 
-			ac.Add(ad);
+			endsData.Add(endData);
 		}
 
-		alldata.Ends = ac;
+		alldata.Ends = endsData;
 
 		//获取砖块数据
-		List<BricksData> ae = new List<BricksData>();
+		List<BricksData> bricksData = new List<BricksData>();
 		for (int i = 0; i < LevelContainer.GetComponentInChildren<Transform>().childCount; i++)
 		{
 			Vector2 pos = LevelContainer.GetComponentInChildren<Transform>().GetChild(i).position;
@@ -506,13 +506,13 @@ public class LevelEditor : MonoBehaviour
 			//NPC类型
 			int NpcID = LevelContainer.GetComponentInChildren<Transform>().GetChild(i).GetComponent<EditBrick>().GetNpcID();
 
-			BricksData af = new BricksData();
-			af.Init(type,NpcID, x, y, EndY);
+			BricksData brickData = new BricksData();
+			brickData.Init(type,NpcID, x, y, EndY);
 
-			ae.Add(af);
+			bricksData.Add(brickData);
 		}
 
-		alldata.Bricks = ae;
+		alldata.Bricks = bricksData;
 
 		//数据保存地址
 		string path = Application.dataPath + "/LevelData/" + FileName + ".json";
