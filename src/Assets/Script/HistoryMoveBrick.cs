@@ -33,12 +33,11 @@ public class HistoryMoveBrick : MonoBehaviour
 
     public void NextHistory() {
         HistoryIndex++;
-        int index = HistoryIndex;
         Msgs[HistoryIndex].Release();
     }
 
     public void Over() {
-        for (int _ = HistoryIndex,INDEX= Msgs.Count-1; INDEX > _; INDEX--) {
+        for (int current = HistoryIndex,INDEX= Msgs.Count-1; INDEX > current; INDEX--) {
             Msgs.RemoveAt(INDEX);
         }
     }
@@ -59,7 +58,7 @@ class AutoMoveBricksMsg {
     }
 
     public void Release() {
-        for (int _=bricks.Count, i = 0; i < _; i++) {
+        for (int count=bricks.Count, i = 0; i < count; i++) {
             var obj = bricks[i];
             var posi = BricksPosi[i];
             var direction = BricksDirection[i];
