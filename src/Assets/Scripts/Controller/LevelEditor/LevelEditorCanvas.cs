@@ -213,7 +213,7 @@ public class LevelEditorCanvas : MonoBehaviour
         int NpcID = BrickDefault_Btn.GetComponent<DropList>().NpcID;
         _CurrentBrick.SetBrickNpcID(NpcID);
         _CurrentBrick.SetBrickType("Brick");
-        _CurrentBrick.SetTypeValue(0);
+        _CurrentBrick.SetTypeValue((int)BrickType.Default);
         _CurrentBrick.SetImg(BrickDefault_Btn.GetComponent<Image>().sprite);
     }
 
@@ -227,7 +227,7 @@ public class LevelEditorCanvas : MonoBehaviour
         int NpcID = BrickUp_Btn.GetComponent<DropList>().NpcID;
         _CurrentBrick.SetBrickNpcID(NpcID);
         _CurrentBrick.SetBrickType("Brick");
-        _CurrentBrick.SetTypeValue(1);
+        _CurrentBrick.SetTypeValue((int)BrickType.Up);
         _CurrentBrick.SetImg(BrickUp_Btn.GetComponent<Image>().sprite);
     }
     /// <summary>
@@ -239,7 +239,7 @@ public class LevelEditorCanvas : MonoBehaviour
         int NpcID = BrickDown_Btn.GetComponent<DropList>().NpcID;
         _CurrentBrick.SetBrickNpcID(NpcID);
         _CurrentBrick.SetBrickType("Brick");
-        _CurrentBrick.SetTypeValue(2);
+        _CurrentBrick.SetTypeValue((int)BrickType.Down);
         _CurrentBrick.SetImg(BrickDown_Btn.GetComponent<Image>().sprite);
     }
 
@@ -252,7 +252,7 @@ public class LevelEditorCanvas : MonoBehaviour
         int NpcID = BrickLeft_Btn.GetComponent<DropList>().NpcID;
         _CurrentBrick.SetBrickNpcID(NpcID);
         _CurrentBrick.SetBrickType("Brick");
-        _CurrentBrick.SetTypeValue(3);
+        _CurrentBrick.SetTypeValue((int)BrickType.Left);
         _CurrentBrick.SetImg(BrickLeft_Btn.GetComponent<Image>().sprite);
     }
     /// <summary>
@@ -264,7 +264,7 @@ public class LevelEditorCanvas : MonoBehaviour
         int NpcID = BrickRight_Btn.GetComponent<DropList>().NpcID;
         _CurrentBrick.SetBrickNpcID(NpcID);
         _CurrentBrick.SetBrickType("Brick");
-        _CurrentBrick.SetTypeValue(4);
+        _CurrentBrick.SetTypeValue((int)BrickType.Right);
         _CurrentBrick.SetImg(BrickRight_Btn.GetComponent<Image>().sprite);
     }
     /// <summary>
@@ -276,7 +276,7 @@ public class LevelEditorCanvas : MonoBehaviour
         int NpcID = BrickHide_Btn.GetComponent<DropList>().NpcID;
         _CurrentBrick.SetBrickNpcID(NpcID);
         _CurrentBrick.SetBrickType("Brick");
-        _CurrentBrick.SetTypeValue(5);
+        _CurrentBrick.SetTypeValue((int)BrickType.Hide);
         _CurrentBrick.SetImg(BrickHide_Btn.GetComponent<Image>().sprite);
     }
 
@@ -289,7 +289,7 @@ public class LevelEditorCanvas : MonoBehaviour
         int NpcID = 0;
         _CurrentBrick.SetBrickNpcID(NpcID);
         _CurrentBrick.SetBrickType("Brick");
-        _CurrentBrick.SetTypeValue(6);
+        _CurrentBrick.SetTypeValue((int)BrickType.Move);
         _CurrentBrick.SetImg(BrickMove_Btn.GetComponent<Image>().sprite);
     }
 
@@ -300,7 +300,7 @@ public class LevelEditorCanvas : MonoBehaviour
     {
         Eraser.GetComponent<ListItem>().Choose();
         _CurrentBrick.SetBrickType("");
-        _CurrentBrick.SetTypeValue(-1);
+        _CurrentBrick.SetTypeValue((int)BrickType.Eraser);
         _CurrentBrick.SetImg(Eraser.GetComponent<Image>().sprite);
     }
 }

@@ -154,19 +154,19 @@ public class LevelEditor : MonoBehaviour
 		switch (Type)
 		{
 			//渲染普通砖块
-			case 0:
+			case (int)BrickType.Default:
 				NBrick = GameObject.Instantiate(BricksDefault[NpcID]);
 				if (key.ContainsKey("color"))
 				{
 					string color = key["color"].ToString();
 					NBrick.GetComponent<EditBrick>().SetColor(color);
 				}
-				NBrick.GetComponent<EditBrick>().SetType(0);
+				NBrick.GetComponent<EditBrick>().SetType((int)BrickType.Default);
 				NBrick.GetComponent<EditBrick>().SetNpcID(NpcID);
 				break;
 
 			//渲染向上砖块
-			case 1:
+			case (int)BrickType.Up:
 				NBrick = GameObject.Instantiate(BricksUp[NpcID]);
 				_MoveBrick = NBrick.GetComponent<UpBrick>();
 
@@ -176,12 +176,12 @@ public class LevelEditor : MonoBehaviour
 					print("渲染终点位置" + endY);
 					NBrick.GetComponent<EditBrick>().SetUpEnd(endY);
 				}
-				NBrick.GetComponent<EditBrick>().SetType(1);
+				NBrick.GetComponent<EditBrick>().SetType((int)BrickType.Up);
 				NBrick.GetComponent<EditBrick>().SetNpcID(NpcID);
 				break;
 
 			//渲染向下砖块
-			case 2:
+			case (int)BrickType.Down:
 				NBrick = GameObject.Instantiate(BricksDown[NpcID]);
 				_MoveBrick = NBrick.GetComponent<DownBrick>();
 
@@ -190,35 +190,35 @@ public class LevelEditor : MonoBehaviour
 					float endY = float.Parse(key["endY"].ToString());
 					NBrick.GetComponent<EditBrick>().SetDownEnd(endY);
 				}
-				NBrick.GetComponent<EditBrick>().SetType(2);
+				NBrick.GetComponent<EditBrick>().SetType((int)BrickType.Down);
 				NBrick.GetComponent<EditBrick>().SetNpcID(NpcID);
 				break;
 
 			//渲染向左砖块
-			case 3:
+			case (int)BrickType.Left:
 				NBrick = GameObject.Instantiate(BricksLeft[NpcID]);
 				_MoveBrick = NBrick.GetComponent<MoveBrick>();
-				NBrick.GetComponent<EditBrick>().SetType(3);
+				NBrick.GetComponent<EditBrick>().SetType((int)BrickType.Left);
 				NBrick.GetComponent<EditBrick>().SetNpcID(NpcID);
 				break;
 
 			//渲染向右砖块
-			case 4:
+			case (int)BrickType.Right:
 				NBrick = GameObject.Instantiate(BricksRight[NpcID]);
 				_MoveBrick = NBrick.GetComponent<MoveBrick>();
-				NBrick.GetComponent<EditBrick>().SetType(4);
+				NBrick.GetComponent<EditBrick>().SetType((int)BrickType.Right);
 				NBrick.GetComponent<EditBrick>().SetNpcID(NpcID);
 				break;
 
 			//渲染隐藏砖块
-			case 5:
+			case (int)BrickType.Hide:
 				NBrick = GameObject.Instantiate(BricksHide[NpcID]);
 				_MoveBrick = NBrick.GetComponent<HideBrick>();
-				NBrick.GetComponent<EditBrick>().SetType(5);
+				NBrick.GetComponent<EditBrick>().SetType((int)BrickType.Hide);
 				NBrick.GetComponent<EditBrick>().SetNpcID(NpcID);
 				break;
             //渲染移动砖块
-            case 6:
+            case (int)BrickType.Move:
                 NBrick = GameObject.Instantiate(BricksMove[NpcID]);
 
                 if (key.ContainsKey("dir"))
@@ -228,7 +228,7 @@ public class LevelEditor : MonoBehaviour
                 }
 
                 _MoveBrick = NBrick.GetComponent<MoveBrick>();
-                NBrick.GetComponent<EditBrick>().SetType(6);
+                NBrick.GetComponent<EditBrick>().SetType((int)BrickType.Move);
                 NBrick.GetComponent<EditBrick>().SetNpcID(NpcID);
                 break;
         }
@@ -246,15 +246,15 @@ public class LevelEditor : MonoBehaviour
 	private GameObject CreateNpc(int npcId)
 	{
 		GameObject Npc = null;
-		if (npcId == 0)
+		if (npcId == (int)NpcType.RECT)
 		{
 			Npc = GameObject.Instantiate(Npc_Rect);
 		}
-		else if (npcId == 1)
+		else if (npcId == (int)NpcType.CIRCLE)
 		{
 			Npc = GameObject.Instantiate(Npc_Circle);
 		}
-		else if (npcId == 2)
+		else if (npcId == (int)NpcType.MCIRCLE)
 		{
 			Npc = GameObject.Instantiate(Npc_MCircle);
 		}
@@ -273,15 +273,15 @@ public class LevelEditor : MonoBehaviour
 	{
 		GameObject End = null;
 		print("EndID" + npcId);
-		if (npcId == 0)
+		if (npcId == (int)NpcType.RECT)
 		{
 			End = GameObject.Instantiate(End_Rect);
 		}
-		else if (npcId == 1)
+		else if (npcId == (int)NpcType.CIRCLE)
 		{
 			End = GameObject.Instantiate(End_Circle);
 		}
-		else if (npcId == 2)
+		else if (npcId == (int)NpcType.MCIRCLE)
 		{
 			End = GameObject.Instantiate(End_MCircle);
 		}
@@ -498,7 +498,7 @@ public class LevelEditor : MonoBehaviour
 			//砖块类型
 			int type = LevelContainer.GetComponentInChildren<Transform>().GetChild(i).GetComponent<EditBrick>().GetBrickType();
 		   
-			if(type == 2){
+			if(type == (int)BrickType.Down){
 				EndY = ViewportDown;
 			}
 
