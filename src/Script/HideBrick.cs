@@ -29,19 +29,7 @@ public class HideBrick : Brick
     private void Hide()
     {
         Opacity -= 0.1f;
-        MeshRenderer kMR = obj.gameObject.GetComponent<MeshRenderer>();
-        
-        if (kMR != null)
-        {
-            
-            MaterialPropertyBlock k = new MaterialPropertyBlock();
-            k.SetColor("_Color", new Color(1, 1, 1, Opacity));
-            kMR.SetPropertyBlock(k);
-        }
-        else if (obj.gameObject.GetComponent<SpriteRenderer>() != null)
-        {
-            SetOpacity(Opacity);
-        }
+        SetOpacity(Opacity);
         if (Opacity <= 0)
         {
             gameObject.SetActive(false);
