@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,8 +11,11 @@ public class UiTests : Play
     public void J16_TheMenuStopsTimeChoosesWithArrowsAndClicksWithEnter()
     {
         PlayLevel(2, 2);
+        int Clicks() => AudioControl.Instance.Audio_Sound.played.Count(c => c.name == "sound_Click");
+        int clicks = Clicks();
         Press(KeyCode.Escape);
         Assert.True(Game.MenuState);
+        Assert.Equal(clicks + 1, Clicks());
         Assert.True(HUDControl.Instance.Panel.activeSelf);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0, Chosen());
@@ -86,6 +90,13 @@ public class UiTests : Play
         Run(1.5f);
         Assert.False(alert.activeSelf);
         Assert.False(DialogUI.Instance.gameObject.activeSelf);
+
+        DialogUI.Instance.Alert("GetStone");
+        Run(2.3f);
+        DialogUI.Instance.Alert("NoTip");
+        Run(1.5f);
+        Assert.True(alert.activeSelf);
+        Assert.Equal(200 / 255f, alert.GetComponent<Image>().color.a, 3);
     }
 
     [Fact]
@@ -111,6 +122,7 @@ public class UiTests : Play
     {
         PlayLevel(2, 2);
         bool done = false;
+        DialogUI.Instance.Alert("GetStone");
         DialogUI.Instance.Dialog(Scenes.Level.Rect, new System.Collections.Generic.List<string> { "Plot_L0_start_0", "Plot_L0_start_1", "Plot_L0_start_2" }, null, () => done = true);
         Assert.True(Game.DialogState);
         Assert.Equal("今天天气真好。", DialogUI.Instance.DialogText.text);
@@ -124,6 +136,8 @@ public class UiTests : Play
         Run(0.6f);
         Assert.Equal("它好像比平时更亮。", DialogUI.Instance.DialogText.text);
         Assert.False(done);
+        Run(1f);
+        Assert.True(DialogUI.Instance._DialogContainer.activeInHierarchy);
         Click(DialogUI.Instance._DialogContinueBtn);
         Run(0.6f);
         Assert.True(done);

@@ -132,6 +132,8 @@ public class DialogUI : MonoBehaviour
         LayoutRebuilder.ForceRebuildLayoutImmediate(_Alert.GetComponent<RectTransform>());
 
         // 动画 下移
+        CancelInvoke("MoveAlert");
+        CancelInvoke("HideAlert");
         InvokeRepeating("MoveAlert", 0, 0.001f);
     }
 
@@ -155,7 +157,7 @@ public class DialogUI : MonoBehaviour
         Color c2 = _AlertText.color;
         if (c1.a <= 0)
         {
-            Hide();
+            if (!_ConfirmState && !_DialogState) Hide();
             _Alert.SetActive(false);
             CancelInvoke("HideAlert");
         }

@@ -137,6 +137,7 @@ namespace UnityEngine
                 {
                     case IEnumerator nested: c.stack.Push(nested); continue;
                     case WaitForSeconds w: float until = Time.time + w.seconds; c.waiting = () => Time.time >= until; return;
+                    case WaitForSecondsRealtime r: float at = Time.unscaledTime + r.seconds; c.waiting = () => Time.unscaledTime >= at; return;
                     case AsyncOperation op: c.waiting = () => op.isDone; return;
                     case Coroutine other: c.waiting = () => other.done; return;
                     default: c.waiting = () => true; return;
@@ -152,6 +153,7 @@ namespace UnityEngine
         {
             inFrame = true;
             Time.unscaledDeltaTime = dt;
+            Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             WakeAll();

@@ -53,7 +53,7 @@ namespace UnityEngine
             Engine.objects.Clear(); Engine.behaviours.Clear(); Engine.invokes.Clear(); Engine.coroutines.Clear();
             Engine.loads.Clear(); Engine.toDestroy.Clear(); Engine.frameActions.Clear();
             Engine.pendingScene = null; Engine.fixedTime = 0; Engine.inFrame = Engine.building = false;
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1f;
+            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.unscaledTime = 0; Time.timeScale = 1f;
             Input.held.Clear(); Input.down.Clear(); Input.up.Clear(); Input.releaseAfterFrame.Clear(); Input.mousePosition = Vector3.zero;
             SceneManager.Clear();
             SceneManager.active = new Scene(firstScene);

@@ -208,6 +208,13 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
+    /// <summary>Waits on unscaled time, so it runs on while timeScale is 0.</summary>
+    public sealed class WaitForSecondsRealtime
+    {
+        internal float seconds;
+        public WaitForSecondsRealtime(float time) { seconds = time; }
+    }
+
     public class AsyncOperation : YieldInstruction
     {
         public float progress { get; internal set; }

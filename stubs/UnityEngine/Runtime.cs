@@ -12,6 +12,7 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
+        internal static float unscaledTime;
         public static float time { get; internal set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;

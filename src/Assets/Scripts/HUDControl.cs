@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -373,14 +374,15 @@ public class HUDControl : MonoBehaviour
         }
 
         //延迟更新容器布局
-        Invoke("UpdateAllTextContainer", 0.2f);
+        StartCoroutine(UpdateAllTextContainer());
     }
 
     /// <summary>
     /// 更新容器大小(换文字之后立即调用会导致文字变化未体现在ui上，延迟0.2秒再改)
     /// </summary>
-    private void UpdateAllTextContainer()
+    private IEnumerator UpdateAllTextContainer()
     {
+        yield return new WaitForSecondsRealtime(0.2f);
         for(int i=0;i<LanguageTextContainers.Count;i++)
         {
             LayoutRebuilder.ForceRebuildLayoutImmediate(LanguageTextContainers[i].GetComponent<RectTransform>());       //更新ui中布局组件对应的文本长度，从而更新文本显示
@@ -511,8 +513,6 @@ public class HUDControl : MonoBehaviour
                 else
                 {
                     Show();
-                    // 菜单点击音效
-                    AudioControl.Instance.PlaySound("sound_Click");
                 }
             }
 
