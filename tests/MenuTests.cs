@@ -12,6 +12,7 @@ public class HomeTests : Play
         Game.Instance.FirstLoadGame = false;
         ToHome();
         Assert.True(Scenes.Home.Levels[2].activeSelf);
+        Assert.Equal(new Color(201 / 255f, 201 / 255f, 201 / 255f), Camera.main.backgroundColor);
         var rect = Scenes.Home.npcs[0].GetComponent<Rigidbody2D>();
         var circle = Scenes.Home.npcs[1].GetComponent<Rigidbody2D>();
 
@@ -96,12 +97,20 @@ public class LevelSelectTests : Play
         EngineHost.Release(KeyCode.LeftArrow);
         Frames(1);
         Assert.Equal("Level 1", Scenes.Panel.LevelText.text);
+        for (int i = 0; i < Items.Length; i++) Items[i].transform.localPosition = new Vector3(200 * i, 0, 0);  // as the grid lays them out
         Items[2].Click();
         Assert.Equal("Level 3", Scenes.Panel.LevelText.text);
 
         Press(KeyCode.RightArrow);
         Assert.Equal("Level 3", Scenes.Panel.LevelText.text);
         Assert.Equal("请先通过关卡 3", DialogUI.Instance._AlertText.text);
+        Run(0.5f);
+        Press(KeyCode.LeftArrow);
+        Press(KeyCode.LeftArrow);
+        float x = Scenes.Panel._scrollRect.transform.localPosition.x;
+        Frames(1);
+        Assert.Equal(x + 50, Scenes.Panel._scrollRect.transform.localPosition.x, 1);
+        Items[2].Click();
 
         Press(KeyCode.Return);
         Loaded("Level_3");

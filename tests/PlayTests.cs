@@ -108,6 +108,7 @@ public class PlayTests : Play
     {
         PlayLevel(2, 2);
         var l = Scenes.Level;
+        Assert.Equal(new Color(201 / 255f, 201 / 255f, 201 / 255f), Camera.main.backgroundColor);
         GameObject Piece() { var p = GameBuilder.Node("Piece"); p.layer = 10; p.AddComponent<BoxCollider2D>(); return p; }
         GameObject first = Piece(), second = Piece();
         Touch(l.Camera, first);

@@ -12,7 +12,7 @@ public class CameraControl : MonoBehaviour
 
         _camera.orthographicSize = 3.6f;
         _camera.transform.position = new Vector3(0, 0, -10);
-        _camera.backgroundColor = new Color(201f, 201f, 201f);
+        _camera.backgroundColor = new Color(201f / 255f, 201f / 255f, 201f / 255f);
         
         //创建视图边框
 

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class HomeControl : MonoBehaviour
 {
     public float Speed = 5f;
-    private bool RoleCanMove = true;
+    private bool RoleCanMove = false;
     [Header("声音控制面板")]
     public GameObject SoundPanel;//声音面板
     public Slider Slider_Music;//音乐控制
@@ -36,7 +36,7 @@ public class HomeControl : MonoBehaviour
         _camera = GetComponent<Camera>();
         _camera.orthographicSize = 3.6f;
         _camera.transform.position = new Vector3(0, 0, -10);
-        _camera.backgroundColor = new Color(201, 201, 201);
+        _camera.backgroundColor = new Color(201 / 255f, 201 / 255f, 201 / 255f);
 
         Vector2 leftTopWorldPoint = Camera.main.ViewportToWorldPoint(new Vector2(0, 0));
         Vector2 rightTopWorldPoint = Camera.main.ViewportToWorldPoint(new Vector2(1f, 1f));

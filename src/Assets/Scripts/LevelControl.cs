@@ -151,6 +151,7 @@ public class LevelControl : MonoBehaviour
             {
                 ScrollSpeed = 50 * ScrollSpeedMultiple;
             }
+            CancelInvoke("MoveScrollItem");
             InvokeRepeating("MoveScrollItem",0,ScrollRepeat);
         }
         else
