@@ -6,13 +6,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>What the user picks in the save dialog: the Comdlg32 stand-in reads it from the process environment.</summary>
+/// <summary>What the user picks in the open or save dialog: the Comdlg32 stand-in reads it from the process environment.</summary>
 public static class SaveDialog
 {
     [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
     [DllImport("libc")] static extern int unsetenv(string name);
 
-    /// <summary>The file chosen in the save dialog; null cancels it.</summary>
+    /// <summary>The file chosen in the dialog; null cancels it.</summary>
     public static void Choose(string path)
     {
         if (path == null) unsetenv("COMDLG32_CHOSEN_FILE"); else setenv("COMDLG32_CHOSEN_FILE", path, 1);
@@ -188,7 +188,7 @@ public class CustomLevelTests : Play
     }
 
     [Fact]
-    public void J23_ExportAndImportGoThroughTheSaveDialogAndACancelDoesNothing()
+    public void J23_ExportAndImportGoThroughTheFileDialogsAndACancelDoesNothing()
     {
         Saved("two", TwoCharacters);
         ToMyLevel();

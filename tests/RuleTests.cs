@@ -57,6 +57,13 @@ public class RuleTests : Play
         SaveDialog.Choose(null);
         Assert.Equal("{}", File.ReadAllText(taken));
         Assert.Single(Game.Instance.GetMyLevelData());
+
+        var sameName = Path.Combine(Dir, "two.old.json");
+        File.WriteAllText(sameName, "{}");
+        SaveDialog.Choose(sameName);
+        Game.Instance.ImportLevel();
+        SaveDialog.Choose(null);
+        Assert.False(File.Exists(Path.Combine(Dir, "LevelData", "two.old.json")));
     }
 
     [Fact]
@@ -88,6 +95,11 @@ public class RuleTests : Play
         Assert.Equal("1_Circle", tips[9]._Sprite0.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal("0_Circle", tips[9]._Sprite1.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Null(tips[8]._Sprite0.GetComponent<SpriteRenderer>().sprite);
+        Put(Scenes.Level.Circle, tips[0].transform.position.x, 3.1f);
+        Frames(2);
+        Press(KeyCode.H);
+        Assert.Equal("9_Circle", tips[9]._Sprite1.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Null(tips[9]._Sprite0.GetComponent<SpriteRenderer>().sprite);
     }
 
     [Fact]

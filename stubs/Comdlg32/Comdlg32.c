@@ -1,4 +1,4 @@
-/* Stand-in for Windows' Comdlg32.dll: GetSaveFileName, the save dialog.
+/* Stand-in for Windows' Comdlg32.dll: GetOpenFileName and GetSaveFileName, the open and save dialogs.
  * There is no dialog here: the chosen path is taken from the environment variable COMDLG32_CHOSEN_FILE.
  * Set, it fills the file (the whole path) and the file title (its last part) and returns true;
  * unset or empty, the user cancelled and it returns false.
@@ -35,4 +35,9 @@ int GetSaveFileName(OpenFileName *ofn)
     snprintf(ofn->file, ofn->maxFile, "%s", path);
     snprintf(ofn->fileTitle, ofn->maxFileTitle, "%s", slash ? slash + 1 : path);
     return 1;
+}
+
+int GetOpenFileName(OpenFileName *ofn)
+{
+    return GetSaveFileName(ofn);
 }

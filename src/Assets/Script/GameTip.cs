@@ -53,6 +53,7 @@ public class GameTip : MonoBehaviour
         else {
             int _index0 = int.Parse(str[0].ToString());
             Sprite s0 = Game.Instance.TipTextSpriteDict[_index0 + "_" + TipObjName];
+            _Sprite0.GetComponent<SpriteRenderer>().sprite = null;
             _Sprite1.GetComponent<SpriteRenderer>().sprite = s0;
             _Sprite1.transform.localPosition = new Vector2(0f, 0f);
         }

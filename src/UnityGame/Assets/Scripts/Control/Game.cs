@@ -329,6 +329,7 @@ public class Game : MonoBehaviour
     
     IEnumerator LoadSceneAsync(string scenename) {
         _async = SceneManager.LoadSceneAsync(scenename);
+        SceneManager.sceneLoaded -= LoadSceneed;
         SceneManager.sceneLoaded += LoadSceneed;
         //阻止当加载完成自动切换
         _async.allowSceneActivation = false;
@@ -423,7 +424,7 @@ public class Game : MonoBehaviour
         ofn.initialDir = Application.streamingAssetsPath.Replace('/', '\\');//默认路径
         ofn.title = "导入文件";
         ofn.flags = 0x00080000 | 0x00001000 | 0x00000800 | 0x00000008; //OFN_EXPLORER|OFN_FILEMUSTEXIST|OFN_PATHMUSTEXIST|OFN_NOCHANGEDIR
-        if (LocalDialog.GetSaveFileName(ofn))
+        if (LocalDialog.GetOpenFileName(ofn))
         {
             var title = ofn.fileTitle;
             var path = ofn.file;
@@ -433,7 +434,7 @@ public class Game : MonoBehaviour
             }
             string newPath = Application.dataPath + "/LevelData/" + title;
 
-            if (!File.Exists(newPath))
+            if (!File.Exists(newPath) && !MyLeveData.Data.ContainsKey(title.Split('.')[0]))
             {
                 File.Copy(path,newPath);
                 var t = title.Split('.');

@@ -33,10 +33,13 @@ public class OpenFileName
 }
 
 /// <summary>
-/// 调用系统保存文件对话框
+/// 调用系统打开/保存文件对话框
 /// </summary>
 public class LocalDialog
 {
+    [DllImport("Comdlg32.dll", SetLastError = true, ThrowOnUnmappableChar = true, CharSet = CharSet.Auto)]
+    public static extern bool GetOpenFileName([In, Out] OpenFileName ofn);
+
     [DllImport("Comdlg32.dll", SetLastError = true, ThrowOnUnmappableChar = true, CharSet = CharSet.Auto)]
     public static extern bool GetSaveFileName([In, Out] OpenFileName ofn);
 }
