@@ -15,6 +15,7 @@ public class BrickTests : Play
         {
             up = Brick<UpBrick>(-3, -2);
             up.EndPosi = -1.7f;
+            up._Sprite = null;
             Stand(l.Rect, up);
             move = Brick<MoveBrick>(1, -2);
             move.Dir = 1;
@@ -31,6 +32,7 @@ public class BrickTests : Play
         Run(1f);
         Assert.Equal(-1.7f, up.transform.position.y, 2);
         Assert.Equal(1.3f, move.transform.position.x, 2);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]

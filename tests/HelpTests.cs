@@ -76,7 +76,9 @@ public class HelpTests : Play
         Assert.Equal("2", HUDControl.Instance.HistoryCountText.text);
         Assert.False(HUDControl.Instance.HistoryBtn.gameObject.activeSelf);
 
-        for (int i = 0; i < 3; i++) Press(KeyCode.LeftArrow);
+        Press(KeyCode.LeftArrow);
+        Assert.Equal(start, rect.transform.position);
+        for (int i = 0; i < 2; i++) Press(KeyCode.LeftArrow);
         Assert.Equal(start, rect.transform.position);
         for (int i = 0; i < 3; i++) Press(KeyCode.RightArrow);
         Assert.Equal(new Vector3(1, 1, 0), rect.transform.position);
@@ -167,5 +169,10 @@ public class HelpTests : Play
         Restart();
         PlayLevel(2, 3, withStone);
         Assert.False(stone.gameObject.activeSelf);
+        var picture = GameBuilder.Node("OriginStone").AddComponent<DebrisPicture>();
+        for (int i = 0; i < 7; i++) picture._Debris.Add(GameBuilder.Node("Debris" + i));
+        Frames(1);
+        Assert.True(picture._Debris[2].activeSelf);
+        Assert.False(picture._Debris[0].activeSelf);
     }
 }

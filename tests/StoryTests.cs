@@ -162,5 +162,7 @@ public class StoryTests : Play
         Press(KeyCode.DownArrow);
         Assert.Equal(0, list.CurrentIndex);
         Assert.Equal("bgm_banzhuo", music.clip.name);
+        Run(0.25f);
+        Assert.True(music.volume < 0.5f);
     }
 }

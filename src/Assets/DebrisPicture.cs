@@ -16,7 +16,7 @@ public class DebrisPicture : MonoBehaviour
         {
             
             bool debrisState = Game.Instance.GetDebrisState(i);
-            _Debris[i].SetActive(false);
+            _Debris[i].SetActive(debrisState);
             
         }
     }

@@ -88,6 +88,7 @@ public class AudioControl : MonoBehaviour
         Audio_Music.clip = _audio;
         Audio_Music.Play();
         Audio_Music.volume = PlayMusicVolume;
+        CancelInvoke("PlayMusicChange");
         InvokeRepeating("PlayMusicChange", 0, 0.1f);
     }
 

@@ -285,7 +285,7 @@ public class Brick : MonoBehaviour
     {
         IsActive = false;
         StartPosi = transform.position;
-        StartColor = _Sprite.GetComponent<SpriteRenderer>().color;
+        if (_Sprite != null) StartColor = _Sprite.GetComponent<SpriteRenderer>().color;
         HistoryState = 0;
     }
 
@@ -314,7 +314,7 @@ public class Brick : MonoBehaviour
     {
         IsActive = false;
         OverPsoi = transform.position;
-        OverColor = _Sprite.GetComponent<SpriteRenderer>().color;
+        if (_Sprite != null) OverColor = _Sprite.GetComponent<SpriteRenderer>().color;
         HistoryState = 1;
     }
 

@@ -156,7 +156,7 @@ public class HistoryDataManage : MonoBehaviour
 
         data.Add(_data);
 
-        HistoryIndex = data.Count;
+        HistoryIndex = data.Count - 1;
     }
 
     /*
